@@ -10,20 +10,11 @@ public static class AdNetwork
 	public static bool videoReady = true;
 	public static readonly List<string> shown = new List<string> ();
 
-	public static void ShowBanner ()
-	{
-		Show ("banner");
-	}
+	public static void ShowBanner () => Show ("banner");
 
-	public static void ShowInterstitial ()
-	{
-		Show ("interstitial");
-	}
+	public static void ShowInterstitial () => Show ("interstitial");
 
-	public static bool IsRewardedVideoReady ()
-	{
-		return videoReady;
-	}
+	public static bool IsRewardedVideoReady () => videoReady;
 
 	public static void ShowRewardedVideo (Action finished)
 	{
