@@ -80,9 +80,7 @@ public class GameController: Singleton<GameController> {
 		
 		int rand = 0;
 
-		// The integer Range excludes its upper bound, so the last index is never picked directly,
-		// only through the neighbour fallback below.
-		rand = Random.Range (0, barList.Length - 1);
+		rand = Random.Range (0, barList.Length);
 				
 		// If the picked bar is already showing, a neighbour is tried; if that is also active,
 		// nothing spawns this time.
