@@ -38,11 +38,11 @@ public static class Program
 			if (words [0] == "wait" && words.Length == 2 && float.TryParse (words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) {
 				Engine.Run (seconds);
 			} else if (buttons.TryGetValue (words [0], out var button) && button.scene == Engine.scene) {
-				string scene = Engine.scene;
 				button.press ();
-				Engine.Frame ();
 				// A new scene is shown once its first frame has run.
-				if (Engine.scene != scene) {
+				bool loads = Engine.pending != null;
+				Engine.Frame ();
+				if (loads) {
 					Engine.Frame ();
 				}
 			} else {
