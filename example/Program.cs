@@ -57,7 +57,7 @@ public static class Program
 	{
 		if (Engine.scene == "Introduce") {
 			var title = GameObject.FindObjectOfType<Introduce> ();
-			return "Introduce | sound " + title.soundBtn.sprite.name + " | title music " + (title.titleAudio.isPlaying ? "playing" : "off");
+			return "Introduce | sound " + title.soundBtn.sprite?.name + " | title music " + (title.titleAudio.isPlaying ? "playing" : "off");
 		}
 		if (Engine.scene != "Game") {
 			return Engine.scene;
