@@ -94,7 +94,7 @@ public class Player: Singleton<Player> {
 			StartCoroutine ("Die");
 		}
 		
-		if (isJumping) {
+		if (isJumping && !GameController.Instance.GameOver) {
 			// While airborne, an obstacle within 6 units below counts as a hit.
 			if (Physics2D.Raycast (bodyPoint.position, -Vector2.up, 6.0f, layerMask)) {				
 				if (AdsControl.Instance.GetRewardAvailable()) {

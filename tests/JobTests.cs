@@ -245,6 +245,10 @@ public class JobTests
 			ObstacleAt (Player.bodyPoint.position - new Vector3 (0, below));
 			Engine.Frame ();
 			Assert.Equal ((below < 6, below < 6, below < 6), (Game.GameOver, Anim ("Die"), Sound.stab.isPlaying));
+			// A hit counts once, even while the player stays airborne over the obstacle.
+			Sound.stab.Stop ();
+			Engine.Frame ();
+			Assert.False (Sound.stab.isPlaying);
 		}
 		Engine.Run (1.5f);
 		Assert.Equal ((true, false, false), (Player.explosion.activeSelf, Player.bodyPoint.parent.gameObject.activeSelf, JumpTaken ()));
