@@ -49,7 +49,7 @@ public class BarMove: ObjectMove {
 		if (GameController.Instance.HardLevel >= 3) {
 			// Shared through the static barSpeend so Player can scale its revive window to bar
 			// speed.
-			speedChange = speed + 2 + 0;
+			speedChange = speed + 2;
 			barSpeend = speedChange;
 		}
 		
