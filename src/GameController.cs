@@ -78,9 +78,7 @@ public class GameController: Singleton<GameController> {
 			barList = normalBarsList;
 		}
 		
-		int rand = 0;
-
-		rand = Random.Range (0, barList.Length);
+		int rand = Random.Range (0, barList.Length);
 				
 		// If the picked bar is already showing, a neighbour is tried; if that is also active,
 		// nothing spawns this time.
