@@ -29,7 +29,7 @@ public class ObjectMove: MonoBehaviour {
 	{
 		if (!GameController.Instance.GameOver) {
 			// Moves in local space with scaled time, so a zero timeScale also stops scrolling.
-			transform.localPosition -= new Vector3 ((Time.deltaTime) * (speedChange), 0, 0);
+			transform.localPosition -= new Vector3 (Time.deltaTime * speedChange, 0, 0);
 		}
 	}
 	
