@@ -19,8 +19,8 @@ public class UIMaskLayer : MonoBehaviour
 		
 		// Example: on 1080x2400 the screen ratio 0.45 is below 0.5625, so the height becomes
 		// floor(1080 / 0.45) = 2400.
-		float designRatio = (float)designWidth / (float)designHeight;
-		float screenRatio = (float)width / (float)height;
+		float designRatio = (float)designWidth / designHeight;
+		float screenRatio = (float)width / height;
 		
 		// Keeps one design side fixed and stretches the other, so the mask covers the whole screen
 		// at any aspect.
@@ -29,8 +29,6 @@ public class UIMaskLayer : MonoBehaviour
 		} else if(designRatio > screenRatio){
 			designHeight = Mathf.FloorToInt (designWidth / screenRatio);
 		}
-		
-		float ratio = (float)designWidth / (float)width;
 		
 		RectTransform rt = transform as RectTransform;
 		if (rt != null) {
