@@ -6,7 +6,7 @@ public class AdsControl : Singleton<AdsControl> {
 	}
 
 	// Set once this game's revive offer is used; GameController clears it at each start.
-	public bool hasShowVodieAds;
+	public bool hasShowVideoAds;
 
 	protected override void Awake ()
 	{
@@ -30,11 +30,11 @@ public class AdsControl : Singleton<AdsControl> {
 	/// </summary>
 	public bool GetRewardAvailable ()
 	{
-		if (hasShowVodieAds || !AdNetwork.IsRewardedVideoReady ()) {
+		if (hasShowVideoAds || !AdNetwork.IsRewardedVideoReady ()) {
 			return false;
 		}
 		
-		hasShowVodieAds = true;
+		hasShowVideoAds = true;
 		return true;
 	}
 

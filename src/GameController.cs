@@ -44,7 +44,7 @@ public class GameController: Singleton<GameController> {
 		checkPoint.localPosition = new Vector3 (-scrPos.x, checkPoint.localPosition.y, 0);
 	
 		AdsControl.Instance.ShowBannerAds();
-		AdsControl.Instance.hasShowVodieAds = false;
+		AdsControl.Instance.hasShowVideoAds = false;
 	}
 	
 	// Update is called once per frame
